@@ -1,0 +1,12 @@
+namespace DIAR_2.Connection.Dtos
+{
+	public abstract class BaseRequestDto
+	{
+		/// <summary>
+		/// Every request packet begins with 0xAA, matching the hand-built packets in Requests.
+		/// </summary>
+		public byte StartByte { get => 0xAA; }
+
+		public abstract byte[] ToArray();
+	}
+}

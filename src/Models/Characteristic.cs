@@ -1,0 +1,43 @@
+using DIAR_2.Helpers;
+using System;
+using System.Runtime.Serialization.Json;
+using System.Windows;
+
+namespace DIAR_2.Models
+{
+	public class Characteristic : ObservableObject_4_0
+	{
+
+		private int d;
+
+		private ArmatureType type;
+
+		public float Ks { get; set; }
+		public float A0 { get; set; }
+		public float A1 { get; set; }
+		public float A2 { get; set; }
+		public float A3 { get; set; }
+		/// <summary>
+		/// Display label built from Type and D; only the D setter raises change for it, so changing
+		/// Type alone leaves a bound label stale.
+		/// </summary>
+		public string Name => $"{Type.GetDescription()}, Ø{D} мм";
+		public int D
+		{
+			get => d;
+			set
+			{
+				d = value;
+				OnPropertyChanged(nameof(Name));
+			}
+		}
+		public ArmatureType Type { get => type; set { type = value; OnPropertyChanged(nameof(Type)); } }
+
+		public bool Sel { get; set; }
+
+		/// <summary>
+		/// Public field, not a property, so WPF bindings and change notification do not see it.
+		/// </summary>
+		public CharacteristicCategory Category;
+	}
+}
