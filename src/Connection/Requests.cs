@@ -140,7 +140,7 @@ namespace DIAR_2.Connection
 			resultData.Temperature = BitConverter.ToSingle(rBuff, 1 + 4 * indxByte++);
 			// Past the seven floats the byte fields begin at offset 29.
 			indxByte = 1 + 4 * indxByte;
-			resultData.Charact.Type = (Models.ArmatureType)rBuff[indxByte++];
+			resultData.Charact.Type = (ArmatureType)rBuff[indxByte++];
 			resultData.Charact.D = rBuff[indxByte++];
 			// Record number, high*255+low like the archive counts.
 			resultData.Number = rBuff[indxByte++] * 255 + rBuff[indxByte++];

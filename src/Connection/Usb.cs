@@ -59,9 +59,10 @@ namespace DIAR_2.Connection
 		{
 			try
 			{
-				// Releases the library for all devices; MyUsbDevice is not cleared, so
-				// CheckConnection still reports Connected.
+				// Releases the library for all devices and forgets the device, so CheckConnection
+				// reports Disconnected.
 				UsbDevice.Exit();
+				MyUsbDevice = null;
 				ConnectStatus = ConnectStatus.Disconnected;
 			}
 			catch (Exception)
