@@ -18,8 +18,7 @@ namespace DIAR_2.Models
 		public float A2 { get; set; }
 		public float A3 { get; set; }
 		/// <summary>
-		/// Display label built from Type and D; only the D setter raises change for it, so changing
-		/// Type alone leaves a bound label stale.
+		/// Display label built from Type and D; the setters of both raise change for it.
 		/// </summary>
 		public string Name => $"{Type.GetDescription()}, Ø{D} мм";
 		public int D
@@ -31,7 +30,7 @@ namespace DIAR_2.Models
 				OnPropertyChanged(nameof(Name));
 			}
 		}
-		public ArmatureType Type { get => type; set { type = value; OnPropertyChanged(nameof(Type)); } }
+		public ArmatureType Type { get => type; set { type = value; OnPropertyChanged(nameof(Type)); OnPropertyChanged(nameof(Name)); } }
 
 		public bool Sel { get; set; }
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DIAR_2
+{
+	public partial class App : Application
+	{
+	}
+}
