@@ -115,8 +115,9 @@ namespace DIAR_2
 
 		private void ReadCharacteristic_Click(object sender, RoutedEventArgs e) => Run(() =>
 		{
-			var characteristic = requests.GetCharacteristics(Slot);
-			characteristic.Sel = Slot == requests.GetSelectedCharacteristic();
+			var slot = Slot;
+			var characteristic = requests.GetCharacteristics(slot);
+			characteristic.Sel = slot == requests.GetSelectedCharacteristic();
 			characteristics.Add(characteristic);
 		}, "Характеристика прочитана");
 

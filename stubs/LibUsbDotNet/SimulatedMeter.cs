@@ -26,6 +26,7 @@ namespace LibUsbDotNet.LibUsb
 		public const int ProductId = 1024;
 		public const int Width = 160;
 		public const int Height = 128;
+		public const int SlotSize = 22;
 
 		public static readonly SimulatedMeter OnBus = new SimulatedMeter();
 
@@ -33,7 +34,7 @@ namespace LibUsbDotNet.LibUsb
 		/// <summary>
 		/// Each slot: type, diameter, then Ks, A0..A3 as 4-byte floats.
 		/// </summary>
-		public readonly byte[][] Slots = Enumerable.Range(0, 16).Select(i => new byte[22]).ToArray();
+		public readonly byte[][] Slots = Enumerable.Range(0, 16).Select(i => new byte[SlotSize]).ToArray();
 		public byte Selected;
 		public int ArchiveSize = 1000;
 		public readonly List<ArchiveRecord> Archive = new List<ArchiveRecord>();
@@ -76,7 +77,7 @@ namespace LibUsbDotNet.LibUsb
 					data = Slots[frame[2]];
 					break;
 				case 5:
-					Array.Copy(frame, 3, Slots[frame[2]], 0, 22);
+					Array.Copy(frame, 3, Slots[frame[2]], 0, SlotSize);
 					data = new byte[0];
 					break;
 				case 6:
