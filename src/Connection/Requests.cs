@@ -25,7 +25,7 @@ namespace DIAR_2.Connection
 			serial.Write(dto.ToArray(), 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
 			var rBuff = serial.Read(2000);
-			return Encoding.Default.GetString(rBuff, 0, rBuff.Length);
+			return Encoding.Default.GetString(rBuff, 1, rBuff.Length - 1);
 		}
 		public int GetSelectedCharacteristic()
 		{
@@ -112,10 +112,9 @@ namespace DIAR_2.Connection
 			serial.Write(dto.ToArray(), 2000);
 			System.Threading.Thread.Sleep(1);
 			var rBuff = serial.Read(2000);
-			// Two-byte counts are combined as high*255+low, so the device must encode them the
-			// same way.
-			ar.Size = rBuff[1] * 255 + rBuff[2];
-			ar.Busy = rBuff[3] * 255 + rBuff[4];
+			// Two-byte counts, high byte first.
+			ar.Size = rBuff[1] * 256 + rBuff[2];
+			ar.Busy = rBuff[3] * 256 + rBuff[4];
 			return;
 		}
 
@@ -142,8 +141,8 @@ namespace DIAR_2.Connection
 			indxByte = 1 + 4 * indxByte;
 			resultData.Charact.Type = (ArmatureType)rBuff[indxByte++];
 			resultData.Charact.D = rBuff[indxByte++];
-			// Record number, high*255+low like the archive counts.
-			resultData.Number = rBuff[indxByte++] * 255 + rBuff[indxByte++];
+			// Record number, high byte first like the archive counts.
+			resultData.Number = rBuff[indxByte++] * 256 + rBuff[indxByte++];
 			var day = rBuff[indxByte++];
 			var mouth = rBuff[indxByte++];
 			var year = rBuff[indxByte++] + 2000;

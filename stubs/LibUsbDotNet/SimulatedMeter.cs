@@ -59,7 +59,7 @@ namespace LibUsbDotNet.LibUsb
 		}
 
 		/// <summary>
-		/// Frame: 0xAA, command, payload. The reply starts with the command, except the bare name text.
+		/// Frame: 0xAA, command, payload. The reply starts with the command.
 		/// </summary>
 		public void Receive(byte[] frame)
 		{
@@ -68,8 +68,8 @@ namespace LibUsbDotNet.LibUsb
 			switch (command)
 			{
 				case 0:
-					Replies.Enqueue(Encoding.UTF8.GetBytes(Name));
-					return;
+					data = Encoding.UTF8.GetBytes(Name);
+					break;
 				case 3:
 					data = new[] { Selected };
 					break;
@@ -117,7 +117,7 @@ namespace LibUsbDotNet.LibUsb
 			Replies.Enqueue(new[] { command }.Concat(data).ToArray());
 		}
 
-		private static byte[] Count(int n) => new[] { (byte)(n / 255), (byte)(n % 255) };
+		private static byte[] Count(int n) => new[] { (byte)(n >> 8), (byte)n };
 
 		private static byte[] DateBytes(DateTime? time) => time is DateTime t
 			? new[] { (byte)t.Day, (byte)t.Month, (byte)(t.Year - 2000), (byte)t.Second, (byte)t.Minute, (byte)t.Hour }
