@@ -22,6 +22,12 @@ namespace DIAR_2.Tests
 			Assert.Equal(20, measure.F, 6);
 			Assert.Equal(20 / 113.097, measure.Sigma, 3);
 			Assert.Equal(new[] { "P", "F", "Sigma" }, raised);
+
+			// A new characteristic changes F and Sigma too.
+			raised.Clear();
+			measure.Charact = new Characteristic { A1 = 3, Ks = 1, D = 12 };
+			Assert.Equal(30, measure.F, 6);
+			Assert.Equal(new[] { "Charact", "F", "Sigma" }, raised);
 		}
 
 		[Fact]

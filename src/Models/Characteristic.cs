@@ -27,6 +27,7 @@ namespace DIAR_2.Models
 			set
 			{
 				d = value;
+				OnPropertyChanged(nameof(D));
 				OnPropertyChanged(nameof(Name));
 			}
 		}

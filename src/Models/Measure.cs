@@ -38,7 +38,7 @@ namespace DIAR_2.Models
 			}
 		}
 		private Characteristic charact = new Characteristic();
-		public Characteristic Charact { get => charact; set => SetProperty(ref charact, value); }
+		public Characteristic Charact { get => charact; set { SetProperty(ref charact, value); UpdateF(); UpdateSigma(); } }
 		private DateTime time;
 
 		public DateTime Time { get => time; set => SetProperty(ref time, value); }
