@@ -59,8 +59,9 @@ namespace DIAR_2.Connection
 		{
 			try
 			{
-				// Releases the library for all devices and forgets the device, so CheckConnection
-				// reports Disconnected.
+				// Closes the device, releases the library for all devices and forgets the device, so
+				// CheckConnection reports Disconnected.
+				MyUsbDevice?.Close();
 				UsbDevice.Exit();
 				MyUsbDevice = null;
 				ConnectStatus = ConnectStatus.Disconnected;
@@ -81,10 +82,9 @@ namespace DIAR_2.Connection
 				{
 					var writer = MyUsbDevice.OpenEndpointWriter(WriteEndpointID.Ep01);
 					int bytesWrite;
-					// The error code and written byte count are not checked; Text reports success
-					// regardless.
+					// Text reports success only when the transfer returns no error code.
 					ec = writer.Write(TxBuff, timeout, out bytesWrite);
-					Text = "Запрос отправлен";
+					Text = ec == ErrorCode.None ? "Запрос отправлен" : "Не удалось отправить";
 				}
 				catch (Exception)
 				{

@@ -26,6 +26,11 @@ namespace LibUsbDotNet
 		/// </summary>
 		public static void Exit() => SimulatedMeter.OnBus.Replies.Clear();
 
+		/// <summary>
+		/// Closes the device; replies not read by then are dropped.
+		/// </summary>
+		public void Close() => meter.Replies.Clear();
+
 		public UsbEndpoint OpenEndpointWriter(WriteEndpointID id) => new UsbEndpoint(meter);
 		public UsbEndpoint OpenEndpointReader(ReadEndpointID id) => new UsbEndpoint(meter);
 	}
