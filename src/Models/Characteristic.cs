@@ -5,7 +5,7 @@ using System.Windows;
 
 namespace DIAR_2.Models
 {
-	public class Characteristic : ObservableObject_4_0
+	public class Characteristic : ObservableObject
 	{
 
 		private int d;

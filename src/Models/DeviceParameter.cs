@@ -6,7 +6,7 @@ namespace DIAR_2.Models
 	/// Device settings mirrored from the handheld; each setter raises change only when the value
 	/// differs.
 	/// </summary>
-	public class DeviceParameter : ObservableObject_4_0
+	public class DeviceParameter : ObservableObject
 	{
 		private bool backlightOffFlag;
 

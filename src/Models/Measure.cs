@@ -3,7 +3,7 @@ using DIAR_2.Helpers;
 
 namespace DIAR_2.Models
 {
-	public class Measure : ObservableObject_4_0
+	public class Measure : ObservableObject
 	{
 		public int ParrentAddress;
 		private double p;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace DIAR_2.Models
 {
-	public class Series : ObservableObject_4_0
+	public class Series : ObservableObject
 	{
 		/// <summary>
 		/// Number and Charact come from the first measure, Time from the last; all are null when

@@ -7,7 +7,7 @@ namespace DIAR_2.Helpers
 	/// <summary>
 	/// Base of the models: raises PropertyChanged for the bindings.
 	/// </summary>
-	public class ObservableObject_4_0 : INotifyPropertyChanged
+	public class ObservableObject : INotifyPropertyChanged
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 
