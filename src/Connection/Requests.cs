@@ -40,7 +40,7 @@ namespace DIAR_2.Connection
 		public Characteristic GetCharacteristics(int numb)
 		{
 			var charc = new Characteristic();
-			var dto = new byte[3] { 0xAA, 0x04, (byte)numb };
+			var dto = new byte[3] { serial_const.USB_ProtocolID, (byte)USB_Comands.usbReqCharactRates, (byte)numb };
 			serial.Write(dto, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
 			var rBuff = serial.Read(2000);
@@ -62,9 +62,9 @@ namespace DIAR_2.Connection
 			// floats; the rest stays zero.
 			byte[] buff = new byte[64];
 			var byteIndx = 0;
-			buff[byteIndx++] = 0xAA;
+			buff[byteIndx++] = serial_const.USB_ProtocolID;
 			var bytefloat = new byte[4];
-			buff[byteIndx++] = 0x05;
+			buff[byteIndx++] = (byte)USB_Comands.WriteCharactRates;
 			buff[byteIndx++] = (byte)numb;
 			buff[byteIndx++] = (byte)Ch.Type;
 			buff[byteIndx++] = (byte)Ch.D;
@@ -100,7 +100,7 @@ namespace DIAR_2.Connection
 		}
 		public void SetSelectedCharacteristic(int Sel)
 		{
-			var dto = new byte[3] { 0xAA, 0x06, (byte)Sel };
+			var dto = new byte[3] { serial_const.USB_ProtocolID, (byte)USB_Comands.usbWriteCharactSel, (byte)Sel };
 			serial.Write(dto, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
 			var rBuff = serial.Read(2000);
@@ -186,8 +186,8 @@ namespace DIAR_2.Connection
 				dto[3 + i] = bytearr[i];
 			}
 
-			dto[0] = 0xAA;
-			dto[1] = 0x0B;
+			dto[0] = serial_const.USB_ProtocolID;
+			dto[1] = (byte)USB_Comands.WriteDeviceParam;
 			dto[2] = (byte)param;
 
 
@@ -199,8 +199,8 @@ namespace DIAR_2.Connection
 		{
 			var dto = new byte[3];
 
-			dto[0] = 0xAA;
-			dto[1] = 0x0A;
+			dto[0] = serial_const.USB_ProtocolID;
+			dto[1] = (byte)USB_Comands.ReqDeviceParam;
 			dto[2] = (byte)param;
 
 			serial.Write(dto, 2000);
@@ -218,16 +218,16 @@ namespace DIAR_2.Connection
 		{
 			int[] rowBuff = new int[160];
 			var dto = new byte[3];
-			dto[0] = 0xAA;
-			dto[1] = 0x0C;
+			dto[0] = serial_const.USB_ProtocolID;
+			dto[1] = (byte)USB_Comands.CmdReadTFTRow;
 			dto[2] = y;
 			serial.Write(dto, 2000);
 			// First selects row y on the device; that reply is discarded.
 			var rBuff = serial.Read(5000);
 			for (byte i = 0; i < 8; i++)
 			{
-				dto[0] = 0xAA;
-				dto[1] = 0x0D;
+				dto[0] = serial_const.USB_ProtocolID;
+				dto[1] = (byte)USB_Comands.ReqTFTPixel;
 				dto[2] = i;
 				serial.Write(dto, 2000);
 				rBuff = serial.Read(2000);
@@ -270,8 +270,8 @@ namespace DIAR_2.Connection
 		{
 			var dto = new byte[20];
 			var byteIndx = 0;
-			dto[byteIndx++] = 0xAA;
-			dto[byteIndx++] = 0x0F;
+			dto[byteIndx++] = serial_const.USB_ProtocolID;
+			dto[byteIndx++] = (byte)USB_Comands.WriteDeviceTime;
 			dto[byteIndx++] = (byte)tim.Day;
 			dto[byteIndx++] = (byte)tim.Month;
 			// Year is sent as an offset from 2000 in one byte, so only years 2000–2255 fit.

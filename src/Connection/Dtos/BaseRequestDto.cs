@@ -5,7 +5,7 @@ namespace DIAR_2.Connection.Dtos
 		/// <summary>
 		/// Every request packet begins with 0xAA, matching the hand-built packets in Requests.
 		/// </summary>
-		public byte StartByte { get => 0xAA; }
+		public byte StartByte { get => serial_const.USB_ProtocolID; }
 
 		public abstract byte[] ToArray();
 	}
