@@ -63,7 +63,7 @@ namespace DIAR_2.Connection
 			byte[] buff = new byte[64];
 			var byteIndx = 0;
 			buff[byteIndx++] = serial_const.USB_ProtocolID;
-			var bytefloat = new byte[4];
+			byte[] bytefloat;
 			buff[byteIndx++] = (byte)USB_Comands.WriteCharactRates;
 			buff[byteIndx++] = (byte)numb;
 			buff[byteIndx++] = (byte)Ch.Type;
@@ -96,14 +96,14 @@ namespace DIAR_2.Connection
 			serial.Write(buff, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
 			// The reply is read only to consume it; its content is ignored.
-			var rBuff = serial.Read(2000);
+			serial.Read(2000);
 		}
 		public void SetSelectedCharacteristic(int Sel)
 		{
 			var dto = new byte[3] { serial_const.USB_ProtocolID, (byte)USB_Comands.usbWriteCharactSel, (byte)Sel };
 			serial.Write(dto, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
-			var rBuff = serial.Read(2000);
+			serial.Read(2000);
 		}
 
 		public void GetArchiveRes(ArchiveInfo ar)
@@ -144,7 +144,7 @@ namespace DIAR_2.Connection
 			// Record number, high byte first like the archive counts.
 			resultData.Number = rBuff[indxByte++] * 256 + rBuff[indxByte++];
 			var day = rBuff[indxByte++];
-			var mouth = rBuff[indxByte++];
+			var month = rBuff[indxByte++];
 			var year = rBuff[indxByte++] + 2000;
 			var sec = rBuff[indxByte++];
 			var min = rBuff[indxByte++];
@@ -153,11 +153,10 @@ namespace DIAR_2.Connection
 			try
 			{
 				// An invalid stored date falls back to the current local time.
-				resultData.Time = new DateTime(year, mouth, day, hour, min, sec);
+				resultData.Time = new DateTime(year, month, day, hour, min, sec);
 			}
 			catch
 			{
-				resultData.Time = new DateTime();
 				resultData.Time = DateTime.Now;
 			}
 
@@ -193,7 +192,7 @@ namespace DIAR_2.Connection
 
 			serial.Write(dto, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
-			var rBuff = serial.Read(2000);
+			serial.Read(2000);
 		}
 		public int GetDeviceParam(DeviceParam param)
 		{
@@ -233,9 +232,9 @@ namespace DIAR_2.Connection
 				rBuff = serial.Read(2000);
 				for (byte j = 0; j < 20; j++)
 				{
-					rowBuff[j + i * 20] = (int)((rBuff[j * 3 + 1] << 3) << 16);
-					rowBuff[j + i * 20] |= (int)(rBuff[j * 3 + 2] << 3) << 8;
-					rowBuff[j + i * 20] |= (int)(rBuff[j * 3 + 3] << 3);
+					rowBuff[j + i * 20] = (rBuff[j * 3 + 1] << 3) << 16;
+					rowBuff[j + i * 20] |= (rBuff[j * 3 + 2] << 3) << 8;
+					rowBuff[j + i * 20] |= rBuff[j * 3 + 3] << 3;
 				}
 			}
 			return rowBuff;
@@ -249,14 +248,14 @@ namespace DIAR_2.Connection
 			var rBuff = serial.Read(2000);
 			var indxByte = 1;
 			var day = rBuff[indxByte++];
-			var mouth = rBuff[indxByte++];
+			var month = rBuff[indxByte++];
 			var year = rBuff[indxByte++] + 2000;
 			var sec = rBuff[indxByte++];
 			var min = rBuff[indxByte++];
 			var hour = rBuff[indxByte++];
 			try
 			{
-				return new DateTime(year, mouth, day, hour, min, sec);
+				return new DateTime(year, month, day, hour, min, sec);
 			}
 			catch
 			{
@@ -281,7 +280,7 @@ namespace DIAR_2.Connection
 			dto[byteIndx++] = (byte)tim.Hour;
 			serial.Write(dto, 2000);
 			System.Threading.Thread.Sleep(1); // задержка, пока прибор выполнит свои задачи
-			var rBuff = serial.Read(2000);
+			serial.Read(2000);
 		}
 
 
